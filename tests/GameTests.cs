@@ -1,0 +1,118 @@
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// The game as the host runs it: one class, so that the tests, which share the engine's scene, run one at a time.
+public class GameTests
+{
+	StringWriter log = new StringWriter();
+	static string[] suits = { "Spade", "Heart", "Club", "Diamond" };
+
+	// The host's scene, with DB as at launch; started and waiting at the call dialog unless dealt is false.
+	GameContoller NewGame(bool dealt = true)
+	{
+		typeof(DB).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		System.Console.SetOut(log);
+		SceneManager.LoadScene("Game");
+		if (dealt)
+			Host.Play("");
+		else
+		{
+			Engine.RunFrame(0);
+			Host.BuildScene();
+		}
+		return GameContoller.Instance;
+	}
+
+	static Card NewCard(int playerId, int rank, int id)
+	{
+		Card card = Object.Instantiate(Resources.Load("Prefab/Card") as GameObject).GetComponent<Card>();
+		card.transform.SetParent(GameContoller.Instance.players[playerId].transform);
+		card.playerId = playerId;
+		card.rank = rank;
+		card.id = id;
+		return card;
+	}
+
+	[Fact]
+	public void StartDealsThirteenDifferentCardsEachAndAsksForTheCall()
+	{
+		GameContoller gc = NewGame();
+		Assert.Equal("ROUND: 1/5", gc.totalRoundText.text);
+		Assert.Equal("0/0", gc.p1RoundText.text);
+		Assert.All(new[] { gc.p2RoundText, gc.p3RoundText, gc.p4RoundText }, t => Assert.Matches("^0/[123]$", t.text));
+		Card[][] hands = gc.players.Select(p => p.cards.Select(c => c.GetComponent<Card>()).ToArray()).ToArray();
+		Assert.All(hands, h => Assert.Equal(13, h.Length));
+		Assert.Equal(52, hands.SelectMany(h => h).Select(c => c.frontSide.name).Distinct().Count());
+		Assert.Equal(hands[0].OrderBy(c => c.rank).ThenBy(c => c.id), hands[0]);
+		Assert.All(hands.Skip(1), h => Assert.Equal(h.OrderBy(c => c.rank).ThenByDescending(c => c.id), h));
+		Assert.Contains("Ads: banner ad removed", log.ToString());
+		Assert.NotNull(GameObject.Find("MakeCall(Clone)"));
+	}
+
+	[Fact]
+	public void CallIsShownAndPlayerOneLeads()
+	{
+		GameContoller gc = NewGame();
+		Host.Play("3");
+		Assert.Equal("0/3", gc.p1RoundText.text);
+		Assert.Null(GameObject.Find("MakeCall(Clone)"));
+		Assert.True(gc.canMove);
+		Assert.True(gc.players[0].GetComponentInChildren<Animator>().enabled);
+	}
+
+	[Fact]
+	public void ClickPlaysATrickThatOthersFollowAndItsWinnerLeadsTheNext()
+	{
+		GameContoller gc = NewGame();
+		gc.players[0].cards[0].GetComponent<Card>().OnClick();
+		Host.Play("3");
+		gc.players[1].cards[0].GetComponent<Card>().OnClick();
+		Host.Play("99");
+		Assert.All(gc.players, p => Assert.Equal(13, p.cards.Count));
+		string led = gc.players[0].cards[0].GetComponent<Card>().frontSide.name;
+		Host.Play("0");
+		string[] trick = log.ToString().Split('\n').First(l => l.StartsWith("table: ") && l.Split(' ').Length == 5).Split(' ').Skip(1).ToArray();
+		Assert.Equal(led, trick[0]);
+		for (int i = 1; i < 4; i++)
+			if (trick[i].Split('/')[0] != led.Split('/')[0])
+				Assert.DoesNotContain(gc.players[i].cards, c => c.GetComponent<Card>().rank == System.Array.IndexOf(suits, led.Split('/')[0]) + 1);
+		int winner = DB.Instance.lastWinnerId;
+		int[] scored = { gc.p1_ScoredCall, gc.p2_ScoredCall, gc.p3_ScoredCall, gc.p4_ScoredCall };
+		Assert.Equal(1, scored.Sum());
+		Assert.Equal(1, scored[winner]);
+		Assert.True(gc.canMove);
+		for (int i = 0; i < 4; i++)
+			Assert.Equal(winner > 0 && i >= winner ? 11 : 12, gc.players[i].cards.Count);
+	}
+
+	[Fact]
+	public void TrickGoesToTheHighestSpadeElseTheHighestCardOfTheLedSuit()
+	{
+		// rank and id of players 1 to 4's cards in the order played, then the winner
+		int[][] tricks =
+		{
+			new[] { 2, 5, 2, 12, 3, 14, 2, 3, 1 },
+			new[] { 4, 9, 4, 3, 2, 14, 3, 14, 0 },
+			new[] { 2, 14, 1, 2, 2, 13, 1, 3, 3 },
+			new[] { 1, 5, 2, 14, 1, 10, 4, 14, 2 },
+		};
+		foreach (int[] t in tricks)
+		{
+			GameContoller gc = NewGame(false);
+			for (int p = 0; p < 4; p++)
+			{
+				gc.players[p].cards.Add(NewCard(p, 3, 2).gameObject);
+				gc.players[p].cards.Add(NewCard(p, 3, 3).gameObject);
+			}
+			for (int p = 0; p < 4; p++)
+				gc.disArea.OnCardPlaced(NewCard(p, t[2 * p], t[2 * p + 1]));
+			Assert.Equal(t[8], DB.Instance.lastWinnerId);
+			Assert.Equal(1, new[] { gc.p1_ScoredCall, gc.p2_ScoredCall, gc.p3_ScoredCall, gc.p4_ScoredCall }[t[8]]);
+			Assert.Equal(0, gc.currentRank);
+		}
+	}
+}
