@@ -78,6 +78,7 @@ public static class Host
 	{
 		GameContoller gc=GameContoller.Instance;
 		GameObject call=GameObject.Find("MakeCall(Clone)");
+		GameObject table=GameObject.Find("ScoreTable(Clone)");
 		int n;
 		if(int.TryParse(line, out n))
 		{
@@ -86,6 +87,10 @@ public static class Host
 			else if(call==null && n>=0 && n<gc.players[0].cards.Count)
 				gc.players[0].cards[n].GetComponent<Card>().OnClick();
 		}
+		else if(line=="score")
+			gc.OnScoreBoard();
+		else if(line=="ok" && table!=null)
+			table.GetComponent<ScoreTable>().OnOk();
 		else
 			Console.WriteLine("unknown: " + line);
 	}

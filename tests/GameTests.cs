@@ -37,6 +37,15 @@ public class GameTests
 		return card;
 	}
 
+	static void PlayRound()
+	{
+		Host.Play("3");
+		for (int i = 0; i < 13; i++)
+			Host.Play("0");
+	}
+
+	static string[] ScoreTexts() => GameObject.Find("ScoreTable(Clone)").transform.Cast<Transform>().Select(t => t.GetComponent<UnityEngine.UI.Text>().text).ToArray();
+
 	[Fact]
 	public void StartDealsThirteenDifferentCardsEachAndAsksForTheCall()
 	{
@@ -114,5 +123,65 @@ public class GameTests
 			Assert.Equal(1, new[] { gc.p1_ScoredCall, gc.p2_ScoredCall, gc.p3_ScoredCall, gc.p4_ScoredCall }[t[8]]);
 			Assert.Equal(0, gc.currentRank);
 		}
+	}
+
+	[Fact]
+	public void RoundEndOpensTheScoreTableWithTheRoundsScores()
+	{
+		GameContoller gc = NewGame();
+		PlayRound();
+		Assert.False(gc.isGameInProgress);
+		Assert.Equal(13, gc.p1_ScoredCall + gc.p2_ScoredCall + gc.p3_ScoredCall + gc.p4_ScoredCall);
+		float[] scores = { DB.Instance.p1Scores.Single(), DB.Instance.p2Scores.Single(), DB.Instance.p3Scores.Single(), DB.Instance.p4Scores.Single() };
+		Assert.Equal(scores.Select(f => f.ToString("0.0") + " TOTAL: " + f.ToString("0.0")), ScoreTexts());
+	}
+
+	[Fact]
+	public void OkDealsTheNextRoundAndAfterTheLastGoesHome()
+	{
+		NewGame(false);
+		DB.Instance.currentRound = 3;
+		Host.Play("");
+		PlayRound();
+		Assert.True(Host.Play("ok"));
+		GameContoller gc = GameContoller.Instance;
+		Assert.Equal("ROUND: 5/5", gc.totalRoundText.text);
+		Assert.Equal("0/0", gc.p1RoundText.text);
+		Assert.All(gc.players, p => Assert.Equal(13, p.cards.Count));
+		Assert.Single(DB.Instance.p4Scores);
+		PlayRound();
+		Assert.False(Host.Play("ok"));
+		Assert.Equal("Main", SceneManager.GetActiveScene().name);
+		Assert.Empty(DB.Instance.p4Scores);
+	}
+
+	[Fact]
+	public void ScoreboardShowsTheScoresSoFarAndOkGoesBackToPlay()
+	{
+		GameContoller gc = NewGame();
+		Host.Play("3");
+		Host.Play("score");
+		Assert.All(ScoreTexts(), t => Assert.Equal("TOTAL: 0.0", t));
+		Assert.Contains("Sound: cardPlace1", log.ToString());
+		Host.Play("ok");
+		Assert.Null(GameObject.Find("ScoreTable(Clone)"));
+		Host.Play("0");
+		Assert.Equal(12, gc.players[0].cards.Count);
+	}
+
+	[Fact]
+	public void ScoreIsTheCallAndATenthAnOvertrickWhenMadeElseMinusTheCall()
+	{
+		GameContoller gc = NewGame(false);
+		gc.p1_SelectedCall = 3;
+		gc.p1_ScoredCall = 4;
+		gc.p2_SelectedCall = 3;
+		gc.p2_ScoredCall = 2;
+		gc.p3_SelectedCall = 2;
+		gc.p3_ScoredCall = 2;
+		gc.OnWinningTurn(0);
+		Assert.Equal(3.2f, DB.Instance.p1Scores.Single(), 0.001f);
+		Assert.Equal(-3f, DB.Instance.p2Scores.Single());
+		Assert.Equal(2f, DB.Instance.p3Scores.Single());
 	}
 }
