@@ -91,6 +91,14 @@ public static class Host
 			gc.OnScoreBoard();
 		else if(line=="ok" && table!=null)
 			table.GetComponent<ScoreTable>().OnOk();
+		else if(line=="hint")
+			gc.OnHintButton();
+		else if(line=="sound on" || line=="sound off")
+			gc.OnSoundButton(line=="sound on");
+		else if(line=="home")
+			gc.OnHome();
+		else if(line=="esc")
+			Input.keyDown=KeyCode.Escape;
 		else
 			Console.WriteLine("unknown: " + line);
 	}

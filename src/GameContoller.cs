@@ -374,6 +374,7 @@ public class GameContoller : MonoBehaviour
 				if(card.rank==currentRank)
 				{
 					hasSimilarCard=true;
+					card.sprite.color=new Color(1,1,1,1);
 				}
 				else
 				{

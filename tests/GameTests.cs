@@ -184,4 +184,62 @@ public class GameTests
 		Assert.Equal(-3f, DB.Instance.p2Scores.Single());
 		Assert.Equal(2f, DB.Instance.p3Scores.Single());
 	}
+
+	// Dimmed are the cards that cannot be played: all but the led suit when held, else all but spades, else none.
+	static void AssertHint(GameContoller gc)
+	{
+		Card[] hand = gc.players[0].cards.Select(c => c.GetComponent<Card>()).ToArray();
+		int playable = hand.Any(c => c.rank == gc.currentRank) ? gc.currentRank : gc.currentRank != 0 && hand.Any(c => c.rank == 1) ? 1 : 0;
+		Assert.All(hand, c => Assert.Equal(playable != 0 && c.rank != playable ? 0.5f : 1f, c.sprite.color.a));
+	}
+
+	[Fact]
+	public void HintDimsTheCardsThatCannotBePlayed()
+	{
+		GameContoller gc = NewGame();
+		Host.Play("3");
+		Host.Play("hint");
+		Assert.Contains("Sound: cardPlace1", log.ToString());
+		Assert.Contains("Ads: interstitial ad would be shown", log.ToString());
+		Host.Play("0");
+		AssertHint(gc);
+		Card[] hand = gc.players[0].cards.Select(c => c.GetComponent<Card>()).ToArray();
+		gc.currentRank = hand.Last().rank;
+		gc.ShowHint(true);
+		gc.currentRank = hand[0].rank;
+		gc.ShowHint(true);
+		AssertHint(gc);
+		Host.Play("hint");
+		Assert.All(hand, c => Assert.Equal(1f, c.sprite.color.a));
+	}
+
+	[Fact]
+	public void SoundOffSilencesTheButtonsAndSoundOnBringsThemBack()
+	{
+		NewGame();
+		Host.Play("sound off");
+		Host.Play("score");
+		Host.Play("hint");
+		Assert.DoesNotContain("Sound:", log.ToString());
+		Host.Play("sound on");
+		Assert.Contains("Sound: cardPlace1", log.ToString());
+	}
+
+	[Theory]
+	[InlineData("home", 0)]
+	[InlineData("esc", 1)]
+	public void HomeAndEscapeResetTheGameAndLoadMain(string line, int round)
+	{
+		NewGame();
+		Host.Play("3");
+		Host.Play("0");
+		DB.Instance.p2Scores.Add(1f);
+		Assert.False(Host.Play(line));
+		Assert.Equal("Main", SceneManager.GetActiveScene().name);
+		Assert.Equal(line == "home", log.ToString().Contains("Ads: rewarded video would be shown"));
+		Assert.Equal(round, DB.Instance.currentRound);
+		Assert.Equal(DB.Turn.None, DB.Instance.playerTurn);
+		Assert.Equal(-1, DB.Instance.lastWinnerId);
+		Assert.Empty(DB.Instance.p2Scores);
+	}
 }
