@@ -9,7 +9,6 @@ using Xunit;
 public class GameTests
 {
 	StringWriter log = new StringWriter();
-	static string[] suits = { "Spade", "Heart", "Club", "Diamond" };
 
 	// The host's scene, with DB as at launch; started and waiting at the call dialog unless dealt is false.
 	GameContoller NewGame(bool dealt = true)
@@ -82,13 +81,13 @@ public class GameTests
 		gc.players[1].cards[0].GetComponent<Card>().OnClick();
 		Host.Play("99");
 		Assert.All(gc.players, p => Assert.Equal(13, p.cards.Count));
-		string led = gc.players[0].cards[0].GetComponent<Card>().frontSide.name;
+		Card led = gc.players[0].cards[0].GetComponent<Card>();
 		Host.Play("0");
 		string[] trick = log.ToString().Split('\n').First(l => l.StartsWith("table: ") && l.Split(' ').Length == 5).Split(' ').Skip(1).ToArray();
-		Assert.Equal(led, trick[0]);
+		Assert.Equal(led.frontSide.name, trick[0]);
 		for (int i = 1; i < 4; i++)
-			if (trick[i].Split('/')[0] != led.Split('/')[0])
-				Assert.DoesNotContain(gc.players[i].cards, c => c.GetComponent<Card>().rank == System.Array.IndexOf(suits, led.Split('/')[0]) + 1);
+			if (trick[i].Split('/')[0] != trick[0].Split('/')[0])
+				Assert.DoesNotContain(gc.players[i].cards, c => c.GetComponent<Card>().rank == led.rank);
 		int winner = DB.Instance.lastWinnerId;
 		int[] scored = { gc.p1_ScoredCall, gc.p2_ScoredCall, gc.p3_ScoredCall, gc.p4_ScoredCall };
 		Assert.Equal(1, scored.Sum());
