@@ -915,7 +915,7 @@ public class GameContoller : MonoBehaviour
 		if(Input.GetKeyDown(KeyCode.Escape))
 		{
 
-			DB.Instance.currentRound=1;
+			DB.Instance.currentRound=0;
 			DB.Instance.lastWinnerId=-1;
 			DB.Instance.playerTurn=DB.Turn.None;
 			DB.Instance.p1Scores.Clear();

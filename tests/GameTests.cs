@@ -225,9 +225,9 @@ public class GameTests
 	}
 
 	[Theory]
-	[InlineData("home", 0)]
-	[InlineData("esc", 1)]
-	public void HomeAndEscapeResetTheGameAndLoadMain(string line, int round)
+	[InlineData("home")]
+	[InlineData("esc")]
+	public void HomeAndEscapeResetTheGameAndLoadMainAndTheNextGameStartsAtRoundOne(string line)
 	{
 		NewGame();
 		Host.Play("3");
@@ -236,9 +236,11 @@ public class GameTests
 		Assert.False(Host.Play(line));
 		Assert.Equal("Main", SceneManager.GetActiveScene().name);
 		Assert.Equal(line == "home", log.ToString().Contains("Ads: rewarded video would be shown"));
-		Assert.Equal(round, DB.Instance.currentRound);
 		Assert.Equal(DB.Turn.None, DB.Instance.playerTurn);
 		Assert.Equal(-1, DB.Instance.lastWinnerId);
 		Assert.Empty(DB.Instance.p2Scores);
+		SceneManager.LoadScene("Game");
+		Host.Play("");
+		Assert.Equal("ROUND: 1/5", GameContoller.Instance.totalRoundText.text);
 	}
 }
