@@ -446,14 +446,12 @@ public class GameContoller : MonoBehaviour
 				}
 				if(!hasSmallRank && !hasSimilarCard)
 				{
-					bool hasLargeRank=false;
 					for(int i=0;i<players[1].cards.Count;i++)
 					{
 						Card card=players[1].cards[i].GetComponent<Card>();
 						if(card.rank>currentRank)
 						{
 							randomIndex=i;
-							hasLargeRank=true;
 							break;
 						}
 					}
@@ -501,14 +499,12 @@ public class GameContoller : MonoBehaviour
 				}
 				if(!hasSmallRank && !hasSimilarCard)
 				{
-					bool hasLargeRank=false;
 					for(int i=0;i<players[2].cards.Count;i++)
 					{
 						Card card=players[2].cards[i].GetComponent<Card>();
 						if(card.rank>currentRank)
 						{
 							randomIndex=i;
-							hasLargeRank=true;
 							break;
 						}
 					}
@@ -556,14 +552,12 @@ public class GameContoller : MonoBehaviour
 				}
 				if(!hasSmallRank && !hasSimilarCard)
 				{
-					bool hasLargeRank=false;
 					for(int i=0;i<players[3].cards.Count;i++)
 					{
 						Card card=players[3].cards[i].GetComponent<Card>();
 						if(card.rank>currentRank)
 						{
 							randomIndex=i;
-							hasLargeRank=true;
 							break;
 						}
 					}
