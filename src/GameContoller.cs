@@ -71,12 +71,9 @@ public class GameContoller : MonoBehaviour
 		p2_ScoredCall=0;
 		p3_ScoredCall=0;
 		p4_ScoredCall=0;
-		int randomNo=Random.Range(1,4);
-		p2_SelectedCall=randomNo;
-		randomNo=Random.Range(1,4);
-		p3_SelectedCall=randomNo;
-		randomNo=Random.Range(1,4);
-		p4_SelectedCall=randomNo;
+		p2_SelectedCall=Random.Range(1,4);
+		p3_SelectedCall=Random.Range(1,4);
+		p4_SelectedCall=Random.Range(1,4);
 		p1_SelectedCall=0;
 		UpdateRoundText();
 		isGameInProgress=true;
@@ -865,7 +862,7 @@ public class GameContoller : MonoBehaviour
 	public void OnScoreBoard()
 	{
 		GameObject canvasScore = Instantiate(Resources.Load("Prefab/ScoreTable") as GameObject);
-		canvasScore.transform.SetParent(canvas.transform,false);;
+		canvasScore.transform.SetParent(canvas.transform,false);
 		if(DB.Instance.isSoundsOn)
 			SoundManager.PlaySFX("cardPlace1", false);
 	}
